@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CharacterObjects : MonoBehaviour {
+  public Transform Weapons;
+  public Transform RightLeg;
+  public Transform LeftLeg;
+  public Transform Head;
+    public virtual void Main () {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ConnecterObjects : MonoBehaviour {
+   public Transform FullPlayer;
+   public Transform ControllerPlayer;
+   public Transform Character;
+    public virtual void Main () {
+    }
+}

@@ -1,0 +1,285 @@
+using System;
+using UnityEngine;
+using System.Runtime;
+
+[Serializable]
+public partial class MultiplayerManager : MonoBehaviour
+{
+	private string RegisterHostName = "Survival_WarV_1.2";
+	private string MatchName = string.Empty;
+	private string MatchPassword = string.Empty;
+	private int MaxPlayersCount = 32;
+	private int NetworkPort = 1383;
+	private string GroupNetworkPlayerName = "Multiplayer Manager";
+	public int oldprefix;
+	public bool IfMatchStarted;
+	public string PlayerName = string.Empty;
+	public GameObject PlayerManagerPrefab;
+	public UnityScript.Lang.Array PlayerList = new UnityScript.Lang.Array();
+	public MapSettings CurrentMap;
+	public MapSettings[] MapList;
+	public bool MatchLoaded;
+	public MPPlayer MyPlayer;
+	public GameObject[] Spawnpoints;
+	public GameObject MyPlayerObject;
+	private string Message;
+	private bool StartGame;
+	public Texture2D StartGameButton;
+	public virtual void Start()
+	{
+		PlayerName = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(PlayerPrefs.GetString("PlayerName"), " "), UnityEngine.Random.Range(1, 250));
+		CurrentMap = MapList[0];
+		((MenuManager)GameObject.Find("Main Camera").GetComponent(typeof(MenuManager))).MaxPlayersCount = CurrentMap.MaxPlayers - 1;
+		UnityEngine.Object.DontDestroyOnLoad(((Component)this).gameObject);
+	}
+
+	public virtual void StartServer(string ServerName, string ServerPassword, int MaxPlayers)
+	{
+		MatchName = ServerName;
+		MatchPassword = ServerPassword;
+		MaxPlayersCount = MaxPlayers;
+		Network.InitializeServer(MaxPlayersCount, NetworkPort, true);
+		MasterServer.RegisterHost(RegisterHostName, MatchName, string.Empty);
+	}
+
+	public virtual void OnServerInitialized()
+	{
+		Server_PlayerJoinRequest(PlayerName, Network.player);
+	}
+
+	public virtual void OnConnectedToServer()
+	{
+		((Component)this).networkView.RPC("Server_PlayerJoinRequest", RPCMode.Server, PlayerName, Network.player);
+	}
+
+	public virtual void OnFailedToConnectToMasterServer(NetworkConnectionError info)
+	{
+		if (Application.loadedLevelName == "MainMenu")
+		{
+			((Behaviour)GameObject.Find("StatusWindow").guiTexture).enabled = true;
+			GameObject.Find("StatusText").guiText.text = "Failed to connect to server";
+			((Behaviour)GameObject.Find("StatusText").guiText).enabled = true;
+			Invoke("HideMessage", 1.5f);
+		}
+	}
+
+	public virtual void HideMessage()
+	{
+		((Behaviour)GameObject.Find("StatusWindow").guiTexture).enabled = false;
+		((Behaviour)GameObject.Find("StatusText").guiText).enabled = false;
+	}
+
+	public virtual void OnPlayerConnected(NetworkPlayer player)
+	{
+		foreach (MPPlayer pl in PlayerList){
+			((Component)this).networkView.RPC("Client_AddPlayerToList", player, pl.PlayerName, pl.PlayerNetwork);
+		}
+		((Component)this).networkView.RPC("Client_GetMultiplayerMatchSettings", player, CurrentMap.MapName, string.Empty, string.Empty);
+	}
+
+	public virtual void OnPlayerDisconnected(NetworkPlayer id)
+	{
+		((Component)this).networkView.RPC("Client_RemovePlayer", RPCMode.All, id);
+	}
+
+	public virtual void OnDisconnectedFromServer()
+	{
+		((System.Collections.CollectionBase)PlayerList).Clear();
+	}
+	
+	[RPC]
+	public virtual void Server_PlayerJoinRequest(string PlayerName, NetworkPlayer view)
+	{
+		((Component)this).networkView.RPC("Client_AddPlayerToList", RPCMode.All, PlayerName, view);
+	}
+	
+	[RPC]
+	public virtual void Client_AddPlayerToList(string PlayerName, NetworkPlayer view)
+	{
+		foreach (MPPlayer pl in PlayerList)
+		{
+		if (pl.PlayerName == PlayerName)
+				PlayerName = Boo.Lang.Runtime.RuntimeServices.op_Addition(PlayerName, UnityEngine.Random.Range(1,
+250));
+		}
+		MPPlayer pl1 = new MPPlayer();
+		pl1.PlayerName = PlayerName;
+		pl1.PlayerNetwork = view;
+		PlayerList.Add(pl1);
+		((UnityEngine.Object)PlayerManagerPrefab).name = PlayerName;
+		if (Network.player == view)
+		{
+			MyPlayer = pl1;
+			GameObject pl2 = Network.Instantiate(PlayerManagerPrefab, Vector3.zero, Quaternion.identity, 5) as GameObject;
+			((UnityEngine.Object)pl2).name = PlayerName;
+			MyPlayerObject = pl2;
+		}
+	}
+
+	[RPC]
+	public virtual void Client_RemovePlayer(NetworkPlayer view)
+	{
+		MPPlayer MainCheckPlayer = null;
+		foreach (MPPlayer CheckPlayer in PlayerList)
+		{
+			if (CheckPlayer.PlayerNetwork == view)
+			{
+				MainCheckPlayer = CheckPlayer;
+			}
+		}
+		if (!(MainCheckPlayer == null))
+		{
+			UnityEngine.Object.Destroy(GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(MainCheckPlayer.PlayerName, "(Clone)")).gameObject);
+			PlayerList.Remove(MainCheckPlayer);
+		}
+	}
+	
+	[RPC]
+	public virtual void Client_GetMultiplayerMatchSettings(string map, string mode, string others)
+	{
+		CurrentMap = GetMap(map);
+	}
+
+	public virtual MapSettings GetMap(string name)
+	{
+		MapSettings RetMap = null;
+		foreach (MapSettings map in MapList)
+		{
+			if (map.MapName == name)
+			{
+				RetMap = map;
+				break;
+			}
+		}
+		return RetMap;
+	}
+	[RPC]
+	public virtual void Client_LoadMultiplayerMap(string map, int prefix)
+	{
+		Application.LoadLevel(map);
+	}
+
+	public static MPPlayer GetMPPlayer(NetworkPlayer player)
+	{
+		MultiplayerManager GetMultiplayerManager = (MultiplayerManager)GameObject.Find("Multiplayer Manager").GetComponent(typeof(MultiplayerManager));
+		foreach (MPPlayer MP in GetMultiplayerManager.PlayerList)
+		{
+			if (MP.PlayerNetwork == player)
+			{
+				return MP;
+			}
+		}
+		return null;
+	}
+
+	public virtual void OnLevelWasLoaded()
+	{
+		if (Application.loadedLevelName == CurrentMap.MapLoadName && Network.isServer)
+		{
+			MatchLoaded = true;
+			Spawnpoints = GameObject.FindGameObjectsWithTag("spawnpoint");
+			((Component)this).networkView.RPC("Client_ServerLoaded", RPCMode.AllBuffered, IfMatchStarted);
+		}
+	}
+	
+	[RPC]
+	public virtual void Client_ServerLoaded(bool started)
+	{
+		MatchLoaded = true;
+		IfMatchStarted = started;
+	}
+	
+	[RPC]
+	public virtual void SendAMessage(string Text)
+	{
+		Message = Text;
+		if (Text == "GiveMeTheScores")
+		{
+			MyPlayerObject.networkView.RPC("Scores", RPCMode.All,
+((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName,
+((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerKills,
+((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerDeaths,
+string.Empty);
+		}
+	}
+
+	public virtual void OnGUI()
+	{
+		if (!MyPlayer.PlayerIsAlive && MatchLoaded && !StartGame && Application.loadedLevelName != "MainMenu")
+			SpwanMenu();
+	}
+	
+	[RPC]
+	public virtual void Server_SpawnPlayer(NetworkPlayer player)
+	{
+		int SpawnpointSelector = UnityEngine.Random.Range(1, Spawnpoints.Length + 1);
+		((Component)this).networkView.RPC
+("Client_SpawnPlayer", RPCMode.All, player, GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("spawnpoint",
+SpawnpointSelector)).transform.position+new Vector3(UnityEngine.Random.Range(-2, 3), 0, UnityEngine.Random.Range(-2, 3)),
+GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("spawnpoint",
+SpawnpointSelector)).transform.rotation);
+	}
+	
+	[RPC]
+	public virtual void Client_SpawnPlayer(NetworkPlayer player, Vector3 position, Quaternion rotation)
+	{
+		GetMPPlayer(player).PlayerIsAlive = true;
+		GetMPPlayer(player).PlayerHealth = 100;
+		if (player == MyPlayer.PlayerNetwork)
+		{
+			GameObject.Find("Player_Health").guiText.text = "100";
+			((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform.position = position;
+			((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform.rotation = rotation;
+			((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).networkView.RPC
+("Client_PlayerAlive", RPCMode.All);
+		}
+		else
+			((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).networkView.RPC
+("Client_PlayerAlive", RPCMode.Others);
+	}
+	[RPC]
+	public virtual void Client_UpdatePlayerHealthAndAlive(string DamageName, NetworkPlayer targetplayer, bool IsAlive, int
+CurrentHealth, Vector3 Direction)
+	{
+		MPPlayer GetHealthAndAlivePlayer = GetMPPlayer(targetplayer);
+		GetHealthAndAlivePlayer.PlayerIsAlive = IsAlive;
+		GetHealthAndAlivePlayer.PlayerHealth = CurrentHealth;
+		if (MyPlayer.PlayerName == GetHealthAndAlivePlayer.PlayerName)
+		{
+			GameObject.Find("Player_Health").guiText.text = GetHealthAndAlivePlayer.PlayerHealth.ToString();
+			StartCoroutine_Auto(GetDamage(DamageName, Direction));
+		}
+	}
+
+	public virtual System.Collections.IEnumerator GetDamage(string DamageName, Vector3 Direction)
+	{
+		float SpeedFrontOrBack = 10f;
+		float TimeThrowBack = 0.5f;
+		if (DamageName == "Bullet" || DamageName == "Knife")
+		{
+			if (((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement != (
+((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Reload ) &&  (
+((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement != (
+((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).WeaponUp) &&  (
+((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement != (
+((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).WeaponDown) ) ) )
+				((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement = ((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hited;
+		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hitting = true;
+		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).TimeThrowBack = 2;
+		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).SpeedFrontOrBack = 2;
+		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Direction = Direction;
+		}
+		else if (DamageName == "Grenade")
+
+		{
+		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement = ((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hited;
+			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hitting = true;
+			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).TimeThrowBack = (int)SpeedFrontOrBack;
+			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).SpeedFrontOrBack = (int)TimeThrowBack;
+			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Direction = Direction;
+		}
+		((Behaviour)GameObject.Find("Blood_Screen").guiTexture).enabled = true;
+		yield return new WaitForSeconds(0.2f);
+		((Behaviour)GameObject.Find("Blood_Screen").guiTexture).enabled = false;
+	}
+}
