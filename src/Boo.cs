@@ -16,7 +16,7 @@ public class SwitchWeapons : MonoBehaviour {
 
 	public virtual void Update () {
 		Soilder_1Movments movments = (Soilder_1Movments)PlayerControler.GetComponent(typeof(Soilder_1Movments));
-		if (!RuntimeServices.EqualityOperator(movments.Movement, UnityRuntimeServices.GetProperty(movments, "WeaponUP")) && movments.Movement != movments.WeaponDown) {
+		if (!RuntimeServices.EqualityOperator(movments.Movement, UnityRuntimeServices.GetProperty(movments, "WeaponUp")) && movments.Movement != movments.WeaponDown) {
 			if (Input.GetKeyDown("1") || Input.GetKeyDown("2") || Input.GetKeyDown("3") || Input.GetKeyDown("4") || Input.GetKeyDown(KeyCode.Q) || Input.GetKeyDown(KeyCode.E)) {
 				int weaponNumber = 0;
 				if (Input.GetKeyDown(KeyCode.Q)) {
@@ -267,6 +267,34 @@ public class Soilder_1Manager : MonoBehaviour {
 		ControllerTransform.gameObject.SetActive(false);
 		OutsideView.SetActive(false);
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);
+		ManageAnimationsLayer();
+	}
+
+	[RPC]
+	public virtual void Client_PlayerAlive () {
+		if (networkView.isMine) {
+			ControllerTransform.gameObject.SetActive(true);
+			Soilder_1Movments movments = (Soilder_1Movments)ControllerTransform.GetComponent(typeof(Soilder_1Movments));
+			for (int i = 2; i <= 3; i++) {
+				movments.ListWeapponBullets[i] = movments.ListWeapponBulletsOrginal[i];
+				movments.ListWeapponStore[i] = movments.ListWeapponStoreOrginal[i];
+			}
+			movments.GrenadeCount = movments.GrenadeCountOrginal;
+			movments.StartWeapon(1);
+		}
+		else {
+			OutsideView.SetActive(true);
+		}
+	}
+
+	[RPC]
+	public virtual void Client_PlayerDead () {
+		if (networkView.isMine) {
+			ControllerTransform.gameObject.SetActive(false);
+		}
+		else {
+			OutsideView.SetActive(false);
+		}
 	}
 
 	public virtual void FixedUpdate () {

@@ -187,6 +187,8 @@ public partial class MultiplayerManager : MonoBehaviour
 	{
 		MatchLoaded = true;
 		IfMatchStarted = started;
+		if (!Network.isServer)
+			((Component)this).networkView.RPC("SendAMessage", RPCMode.Others, "GiveMeTheScores");
 	}
 	
 	[RPC]
@@ -207,6 +209,12 @@ string.Empty);
 	{
 		if (!MyPlayer.PlayerIsAlive && MatchLoaded && !StartGame && Application.loadedLevelName != "MainMenu")
 			SpwanMenu();
+	}
+
+	public virtual void SpwanMenu()
+	{
+		if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 50, 200, 100), StartGameButton))
+			((Component)this).networkView.RPC("Server_SpawnPlayer", RPCMode.Server, Network.player);
 	}
 	
 	[RPC]
