@@ -22,10 +22,10 @@ public abstract class Play
 			.Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 
 	// Window 1 (Ann) hosts a game that every other window (P2, P3 ...) finds and joins.
-	protected void Lobby(int windows, string hostCommand = null)
+	protected void Lobby(int windows)
 	{
 		Open(windows);
-		Run("1: type Ann", "1: click Create Game", hostCommand ?? "1: show", "1: click Create The Game");
+		Run("1: type Ann", "1: click Create Game", "1: click Create The Game");
 		for (int i = 2; i <= windows; i++)
 			Run(i + ": type P" + i, i + ": click Search For Game", i + ": click Connect", "wait 0.1");
 	}

@@ -242,7 +242,7 @@ namespace UnityEngine
 		public static void UnregisterHost() => Hosts.RemoveAll(h => h.server == Engine.Current);
 
 		public static void RequestHostList(string gameTypeName) =>
-			Engine.Current.HostList = Hosts.Where(h => h.gameType == gameTypeName).Select(h => new HostData
+			Engine.Current.HostList = Hosts.Where(h => h.gameType == gameTypeName && Engine.All.Contains(h.server)).Select(h => new HostData
 			{
 				gameType = h.gameType, gameName = h.gameName, comment = h.comment, ip = new[] { "127.0.0.1" },
 				port = h.server.Net.Port, connectedPlayers = h.server.Net.Clients.Count, playerLimit = h.server.Net.Connections
