@@ -96,6 +96,7 @@ public static class Scenes
 		GameObject grenade = Make("Grenade");
 		grenade.AddComponent<SphereCollider>().radius = 0.1f;
 		grenade.AddComponent<Rigidbody>();
+		grenade.AddComponent<NetworkView>().observed = grenade.transform;
 		var effects = new List<GameObject> { grenade };
 		foreach (string name in new[] { "Smoke", "BulletMark", "Blood", "Explosion" })
 		{

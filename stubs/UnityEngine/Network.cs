@@ -206,23 +206,38 @@ namespace UnityEngine
 			return make(e);
 		}
 
-		// Each view that a window owns and that observes OnSerializeNetworkView writes its state to the others.
+		// Each view that a window owns, observing a Transform or a behaviour with OnSerializeNetworkView,
+		// writes its state to the other windows, which read it into their copy.
 		internal static void Sync(Engine e)
 		{
 			if (e.Net.Server == null) return;
 			foreach (NetworkView view in e.Live<NetworkView>().Where(v => v.viewID != null && v.isMine && v.observed))
 			{
 				var values = new List<object>();
-				if (Engine.FindMethod(view.observed.GetType(), "OnSerializeNetworkView", 2) == null) continue;
-				e.Call(view.observed, "OnSerializeNetworkView", new BitStream(values, true), new NetworkMessageInfo());
+				if (!(view.observed is Transform) && Engine.FindMethod(view.observed.GetType(), "OnSerializeNetworkView", 2) == null) continue;
+				Observe(e, view.observed, new BitStream(values, true));
 				string id = view.viewID;
 				foreach (Engine t in Others(e))
 					Post(t, () =>
 					{
 						NetworkView copy = NetworkView.Find(t, id);
-						if (copy && copy.observed) t.Call(copy.observed, "OnSerializeNetworkView", new BitStream(values, false), new NetworkMessageInfo());
+						if (copy && copy.observed) Observe(t, copy.observed, new BitStream(values, false));
 					});
 			}
+		}
+
+		static void Observe(Engine e, Component observed, BitStream stream)
+		{
+			if (observed is Transform t)
+			{
+				Vector3 position = t.position;
+				Quaternion rotation = t.rotation;
+				stream.Serialize(ref position);
+				stream.Serialize(ref rotation);
+				t.position = position;
+				t.rotation = rotation;
+			}
+			else e.Call(observed, "OnSerializeNetworkView", stream, new NetworkMessageInfo());
 		}
 	}
 
