@@ -72,7 +72,7 @@ namespace UnityEngine
 		{
 			Engine e = Engine.Current;
 			Engine server = e.Net.Server;
-			if (server == null) { e.Log("Can't send RPC " + name + ": not connected"); return; }
+			if (server == null) return;
 			string id = viewID;
 			if (mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered) server.Net.Buffer.Add(t => Network.Post(t, () => Deliver(t, id, name, args)));
 			if (mode == RPCMode.Server) { if (e.Net.IsServer) Deliver(e, id, name, args); else Network.Post(server, () => Deliver(server, id, name, args)); return; }
