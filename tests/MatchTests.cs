@@ -29,6 +29,7 @@ public class MatchTests : Play
 	public void MovingWalksTurnsJumpsCrouchesAndFallingKills()
 	{
 		Match(1);
+		Run("press 2", "wait 1", "press Mouse0", "wait 0.4");
 		float[] start = Position(1, "Controller");
 		Run("hold W", "wait 1", "release W");
 		Assert.InRange(Position(1, "Controller")[2] - start[2], 5.5f, 6.5f);
@@ -46,6 +47,8 @@ public class MatchTests : Play
 		Run("hold W", "wait 6");
 		Assert.EndsWith("inactive", Show(1, "Controller"));
 		Assert.Contains("Button: StartGameButton", Show());
+		Assert.Contains("GUI_Weapon_1", Run("release W", "click StartGameButton", "wait 0.5", "show"));
+		Assert.Contains("text Bullets: 10/12", Run("press 2", "wait 1", "show"));
 		NoErrors();
 	}
 
