@@ -114,11 +114,10 @@ namespace UnityEngine
 		public static Color white => new Color(1, 1, 1);
 		public static Color yellow => new Color(1, 0.92f, 0.016f);
 		public static Color green => new Color(0, 1, 0);
-		public static Color red => new Color(1, 0, 0);
 
 		public override string ToString()
 		{
-			foreach (var (name, c) in new[] { ("white", white), ("yellow", yellow), ("green", green), ("red", red) })
+			foreach (var (name, c) in new[] { ("white", white), ("yellow", yellow), ("green", green) })
 				if (c.r == r && c.g == g && c.b == b && c.a == a) return name;
 			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", r, g, b);
 		}

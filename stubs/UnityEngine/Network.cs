@@ -108,7 +108,6 @@ namespace UnityEngine
 	{
 		public static NetworkPlayer player => new NetworkPlayer(Engine.Current.Net.Player);
 		public static bool isServer => Engine.Current.Net.IsServer;
-		public static bool isClient => Engine.Current.Net.Server != null && !isServer;
 
 		internal static void Post(Engine target, Action message) => target.Inbox.Add(message);
 
