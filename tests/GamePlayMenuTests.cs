@@ -19,15 +19,21 @@ public class GamePlayMenuTests : Play
 		Assert.NotEqual(start, Position(1, "Controller"));
 	}
 
+	// In window 1: opens the menu, asks for a confirmation with the button and answers No: the menu is back.
+	void NoGoesBack(string button, string confirm, string no)
+	{
+		Run("1: press Escape", "wait 0.3");
+		Assert.Contains("texture " + confirm, Run("1: click " + button, "1: show"));
+		string back = Run("1: click " + no, "wait 0.3", "1: show");
+		Assert.DoesNotContain(confirm, back);
+		Assert.Contains("texture ResumeGame", back);
+	}
+
 	[Fact]
 	public void MainMenuConfirmedLeavesTheMatchEverywhere()
 	{
 		Match(2);
-		Run("1: press Escape", "wait 0.3");
-		Assert.Contains("texture GUI_ConfirmMainMenu", Run("1: click GoToMainMenu", "1: show"));
-		string back = Run("1: click ConfirmMainMenu_No", "wait 0.3", "1: show");
-		Assert.DoesNotContain("GUI_ConfirmMainMenu", back);
-		Assert.Contains("texture ResumeGame", back);
+		NoGoesBack("GoToMainMenu", "GUI_ConfirmMainMenu", "ConfirmMainMenu_No");
 		Run("1: click GoToMainMenu", "1: click ConfirmMainMenu_Yes", "wait 0.1");
 		Assert.Contains("window 1: MainMenu", Show(1));
 		Assert.StartsWith("no object", Show(2, "Player(Clone)"));
@@ -40,11 +46,7 @@ public class GamePlayMenuTests : Play
 	public void ExitConfirmedClosesTheWindow()
 	{
 		Match(1);
-		Run("press Escape", "wait 0.3");
-		Assert.Contains("texture GUI_ConfirmExit", Run("click ExitGame", "show"));
-		string back = Run("click ConfirmExit_No", "wait 0.3", "show");
-		Assert.DoesNotContain("GUI_ConfirmExit", back);
-		Assert.Contains("texture ResumeGame", back);
+		NoGoesBack("ExitGame", "GUI_ConfirmExit", "ConfirmExit_No");
 		Assert.EndsWith("window 1: closed", Run("click ExitGame", "click ConfirmExit_Yes", "show"));
 	}
 

@@ -73,19 +73,23 @@ namespace UnityEngine
 			Engine e = Engine.Current;
 			Engine server = e.Net.Server;
 			if (server == null) return;
-			string id = viewID;
-			if (mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered) server.Net.Buffer.Add(t => Network.Post(t, () => Deliver(t, id, name, args)));
-			if (mode == RPCMode.Server) { if (e.Net.IsServer) Deliver(e, id, name, args); else Network.Post(server, () => Deliver(server, id, name, args)); return; }
-			foreach (Engine t in Network.Others(e)) Network.Post(t, () => Deliver(t, id, name, args));
-			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(e, id, name, args);
+			if (mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered) server.Net.Buffer.Add(t => Send(t, name, args));
+			if (mode == RPCMode.Server) { if (e.Net.IsServer) Deliver(e, viewID, name, args); else Send(server, name, args); return; }
+			foreach (Engine t in Network.Others(e)) Send(t, name, args);
+			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(e, viewID, name, args);
 		}
 
 		public void RPC(string name, NetworkPlayer target, params object[] args)
 		{
 			Engine e = Engine.Current;
+			if (target == Network.player) Deliver(e, viewID, name, args);
+			else foreach (Engine t in Network.Others(e).Where(t => t.Net.Player == target.index)) Send(t, name, args);
+		}
+
+		void Send(Engine target, string name, object[] args)
+		{
 			string id = viewID;
-			if (target == Network.player) Deliver(e, id, name, args);
-			else foreach (Engine t in Network.Others(e).Where(t => t.Net.Player == target.index)) Network.Post(t, () => Deliver(t, id, name, args));
+			Network.Post(target, () => Deliver(target, id, name, args));
 		}
 
 		internal static NetworkView Find(Engine e, string id) =>
