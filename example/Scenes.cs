@@ -80,7 +80,7 @@ public static class Scenes
 		Picture("GUI_ConfirmMainMenu", false);
 		foreach (string function in new[] { "Resume", "GoToMainMenu", "Exit", "ConfirmExitYes", "ConfirmExitNo", "ConfirmMainMenuYes", "ConfirmMainMenuNo" })
 		{
-			GUITexture button = Picture("MenuItem", false);
+			GUITexture button = Picture(function, false);
 			button.transform.localScale = new Vector3(0.08f, 0.05f, 1);
 			MenuItem item = button.gameObject.AddComponent<MenuItem>();
 			typeof(Button_Function).GetField(function).SetValue(item.ButtonsFunctions, true);

@@ -233,7 +233,7 @@ public class GrenadeExplosion : MonoBehaviour {
 				float distance = Vector3.Distance(transform.position, hit.transform.position);
 				explosionDamage = 100 - 100 * distance / explosionRadius;
 				if (hit.collider.name != transform.name) {
-					((Soilder_1Manager)hit.collider.transform.parent.GetComponent(typeof(Soilder_1Manager))).GetDamage("Grenade", (int)explosionDamage, transform.position, ThrowingName);
+					((Soilder_1Manager)hit.collider.transform.parent.GetComponent(typeof(Soilder_1Manager))).GetDamage("Grenade", (int)explosionDamage, (hit.transform.position - transform.position).normalized, ThrowingName);
 				}
 			}
 		}

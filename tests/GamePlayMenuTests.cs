@@ -8,9 +8,9 @@ public class GamePlayMenuTests : Play
 		Match(1);
 		float[] start = Position(1, "Controller");
 		string menu = Run("press Escape", "wait 0.3", "hold W", "wait 0.5", "release W", "show");
-		Assert.Contains("texture ResumeGame", menu);
-		Assert.Contains("texture GoToMainMenu", menu);
-		Assert.Contains("texture ExitGame", menu);
+		Assert.Contains("texture ResumeGame: Resume (", menu);
+		Assert.Contains("texture GoToMainMenu: GoToMainMenu (", menu);
+		Assert.Contains("texture ExitGame: Exit (", menu);
 		Assert.Equal(start, Position(1, "Controller"));
 		string resumed = Run("click ResumeGame", "wait 0.3", "show");
 		Assert.DoesNotContain("texture ResumeGame", resumed);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class LobbyTests : Play
@@ -53,11 +54,15 @@ public class LobbyTests : Play
 	[Fact]
 	public void AFullGameAnswersServerIsFull()
 	{
-		Open(3);
+		Open(4);
 		Run("1: click Create Game", "1: click -", "1: click -", "1: click -", "1: click Create The Game");
 		Run("2: click Search For Game", "2: click Connect", "wait 0.1");
 		string third = Run("3: click Search For Game", "3: click Connect", "3: show");
 		Assert.Contains("text StatusText: Server is full", third);
+		Assert.DoesNotContain("Box:", Run("wait 0.1", "3: show"));
+		// Another game with room is listed after it: Connect on the full one still only answers that it is full.
+		Run("4: click Create Game", "4: click Create The Game", "3: click Refresh", "2: click Quit", "wait 2");
+		Assert.Contains("text StatusText: Server is full", Run("3: click Connect", "3: show"));
 		Assert.DoesNotContain("Box:", Run("wait 0.1", "3: show"));
 	}
 
@@ -72,6 +77,15 @@ public class LobbyTests : Play
 		Assert.False(Host.Windows[0].Objects.Exists(g => g.name == "P2(Clone)"));
 		Assert.False(Host.Windows[1].Objects.Exists(g => g.name == "P2"));
 		NoErrors();
+	}
+
+	[Fact]
+	public void APlayerWhoLeftIsNotMadeForThoseWhoJoinLater()
+	{
+		Open(3);
+		Run("1: click Create Game", "1: click Create The Game", "2: click Search For Game", "2: click Connect", "wait 0.1");
+		Run("2: click Quit", "wait 0.1", "3: click Search For Game", "3: click Connect", "wait 0.1");
+		Assert.Equal(2, Host.Windows[2].Objects.Count(g => g.GetComponent<Soilder_1Manager>()));
 	}
 
 	[Fact]

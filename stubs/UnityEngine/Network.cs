@@ -30,7 +30,7 @@ namespace UnityEngine
 		public bool IsServer, Connecting;
 		public int Player = -1, Port, Connections, NextPlayer, Views;
 		public readonly List<Engine> Clients = new List<Engine>();
-		public readonly List<Action<Engine>> Buffer = new List<Action<Engine>>();
+		public readonly List<(int From, Action<Engine> Replay)> Buffer = new List<(int From, Action<Engine> Replay)>();
 
 		public void Reset()
 		{
@@ -73,7 +73,7 @@ namespace UnityEngine
 			Engine e = Engine.Current;
 			Engine server = e.Net.Server;
 			if (server == null) return;
-			if (mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered) server.Net.Buffer.Add(t => Send(t, name, args));
+			if (mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered) server.Net.Buffer.Add((e.Net.Player, t => Send(t, name, args)));
 			if (mode == RPCMode.Server) { if (e.Net.IsServer) Deliver(e, viewID, name, args); else Send(server, name, args); return; }
 			foreach (Engine t in Network.Others(e)) Send(t, name, args);
 			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(e, viewID, name, args);
@@ -161,7 +161,7 @@ namespace UnityEngine
 					client.Net.Server = server;
 					client.Broadcast("OnConnectedToServer");
 				});
-				foreach (Action<Engine> buffered in server.Net.Buffer.ToList()) buffered(client);
+				foreach (var buffered in server.Net.Buffer.ToList()) buffered.Replay(client);
 				server.Broadcast("OnPlayerConnected", new NetworkPlayer(number));
 			});
 			return NetworkConnectionError.NoError;
@@ -188,6 +188,9 @@ namespace UnityEngine
 			e.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
 		}
 
+		// On the server: forgets the buffered RPCs and Network.Instantiate calls that the player sent.
+		public static void RemoveRPCs(NetworkPlayer player) => Engine.Current.Net.Buffer.RemoveAll(b => b.From == player.index);
+
 		// Makes the same prefab (by its place in the window's prefab list) in every window, with one view id.
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
 		{
@@ -205,7 +208,7 @@ namespace UnityEngine
 				return type == typeof(GameObject) ? copy : copy.GetComponent(type);
 			};
 			foreach (Engine t in Others(e)) Post(t, () => make(t));
-			e.Net.Server?.Net.Buffer.Add(t => Post(t, () => make(t)));
+			e.Net.Server?.Net.Buffer.Add((e.Net.Player, t => Post(t, () => make(t))));
 			return make(e);
 		}
 

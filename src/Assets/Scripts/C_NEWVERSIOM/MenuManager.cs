@@ -313,7 +313,7 @@ public class MenuManager : MonoBehaviour {
                 GameObject.Find("StatusText").guiText.enabled = true;
                 Invoke("HideMessage",2);
                 int y=0;
-                HostData[] EachHostData = HostData;
+                HostData[] EachHostData = { HostData[i] };
                 for(;y<EachHostData.Length;y++) {
                     Debug.Log(EachHostData[y].connectedPlayers + " max spots: " + EachHostData[y].playerLimit);
                         if (EachHostData[y].connectedPlayers < EachHostData[y].playerLimit)

@@ -80,6 +80,7 @@ public partial class MultiplayerManager : MonoBehaviour
 	public virtual void OnPlayerDisconnected(NetworkPlayer id)
 	{
 		((Component)this).networkView.RPC("Client_RemovePlayer", RPCMode.All, id);
+		Network.RemoveRPCs(id);
 	}
 
 	public virtual void OnDisconnectedFromServer()
@@ -282,8 +283,8 @@ CurrentHealth, Vector3 Direction)
 		{
 		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement = ((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hited;
 			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hitting = true;
-			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).TimeThrowBack = (int)SpeedFrontOrBack;
-			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).SpeedFrontOrBack = (int)TimeThrowBack;
+			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).TimeThrowBack = (int)(TimeThrowBack / Time.deltaTime);
+			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).SpeedFrontOrBack = (int)SpeedFrontOrBack;
 			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Direction = Direction;
 		}
 		((Behaviour)GameObject.Find("Blood_Screen").guiTexture).enabled = true;
