@@ -90,16 +90,17 @@ public class FightTests : Play
 		Run("2: press 4", "wait 1", "2: mouse 0 -4", "2: press Mouse0", "wait 0.5");
 		Assert.Contains("text GrenadeNum: 2", Show(2));
 		float[] thrower = Position(2, "P2/Controller");
-		float[][] before = { Position(1, "P2(Clone)/OutsideView"), Position(2, "Player(Clone)/OutsideView") };
+		// Each victim, the window that sees it, and where it stood there before the blast.
+		var seen = new[] { (2, 1, Position(1, "P2(Clone)/OutsideView")), (1, 2, Position(2, "Player(Clone)/OutsideView")) };
 		Run("wait 3");
 		double Along(float[] a, float[] b) => Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[2] - b[2]) * (a[2] - b[2]));
 		// The blast throws the thrower away from it, along the ground.
 		float[] explosion = Position(2, "Explosion(Clone)");
 		Assert.True(Along(Position(2, "P2/Controller"), explosion) > Along(thrower, explosion) + 1);
 		// Each window moves its own copy of the grenade, and harms the others' soldiers that it sees.
-		foreach (var (victim, seenIn) in new[] { (2, 1), (1, 2) })
+		foreach (var (victim, seenIn, at) in seen)
 		{
-			float[] blast = Position(seenIn, "Explosion(Clone)"), at = before[seenIn - 1];
+			float[] blast = Position(seenIn, "Explosion(Clone)");
 			double distance = Math.Sqrt(blast.Zip(at, (a, b) => (a - b) * (a - b)).Sum());
 			Assert.Contains("text Player_Health: " + (distance < 5 ? 100 - (int)(100 - 100 * distance / 5) : 100) + "\n", Show(victim));
 		}
