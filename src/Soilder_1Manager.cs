@@ -1,6 +1,3 @@
-using System.Collections;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
 
 [System.Serializable]
@@ -16,7 +13,7 @@ public class SwitchWeapons : MonoBehaviour {
 
 	public virtual void Update () {
 		Soilder_1Movments movments = (Soilder_1Movments)PlayerControler.GetComponent(typeof(Soilder_1Movments));
-		if (!RuntimeServices.EqualityOperator(movments.Movement, UnityRuntimeServices.GetProperty(movments, "WeaponUp")) && movments.Movement != movments.WeaponDown) {
+		if (movments.Movement != movments.WeaponUp && movments.Movement != movments.WeaponDown) {
 			if (Input.GetKeyDown("1") || Input.GetKeyDown("2") || Input.GetKeyDown("3") || Input.GetKeyDown("4") || Input.GetKeyDown(KeyCode.Q) || Input.GetKeyDown(KeyCode.E)) {
 				int weaponNumber = 0;
 				if (Input.GetKeyDown(KeyCode.Q)) {
@@ -67,12 +64,8 @@ public class SwitchWeapons : MonoBehaviour {
 					GUIChangeWeapons(Selected_Weapon);
 					movments.Movement = movments.WeaponDown;
 					transform.Find(movments.CharPlayerName).animation.Play(movments.Movement);
-					object nextName = movments.ListWeapponNemes[Selected_Weapon];
-					if (!(nextName is string)) {
-						nextName = RuntimeServices.Coerce(nextName, typeof(string));
-					}
-					NextWeapon = (string)nextName;
-					movments.Damage = RuntimeServices.UnboxInt32(movments.ListWeapponDamage[Selected_Weapon]);
+					NextWeapon = (string)movments.ListWeapponNemes[Selected_Weapon];
+					movments.Damage = System.Convert.ToInt32(movments.ListWeapponDamage[Selected_Weapon]);
 					WeaponName = NextWeapon;
 				}
 			}
@@ -335,23 +328,13 @@ public class Soilder_1Manager : MonoBehaviour {
 
 	[RPC]
 	public virtual void Scores (string PlayerName, int Killes, int Deathes, string KilledBy) {
-		IEnumerator players = UnityRuntimeServices.GetEnumerator(((MultiplayerManager)GameObject.Find("Multiplayer Manager").GetComponent(typeof(MultiplayerManager))).PlayerList);
-		MPPlayer player;
-		while (players.MoveNext()) {
-			object current = players.Current;
-			if (!(current is MPPlayer)) {
-				current = RuntimeServices.Coerce(current, typeof(MPPlayer));
-			}
-			player = (MPPlayer)current;
+		foreach (MPPlayer player in ((MultiplayerManager)GameObject.Find(GroupNetworkPlayerName).GetComponent(typeof(MultiplayerManager))).PlayerList) {
 			if (player.PlayerName == PlayerName) {
 				player.PlayerKills = Killes;
-				UnityRuntimeServices.Update(players, player);
 				player.PlayerDeaths = Deathes;
-				UnityRuntimeServices.Update(players, player);
 			}
 			else if (player.PlayerName == KilledBy) {
 				player.PlayerKills = player.PlayerKills + 1;
-				UnityRuntimeServices.Update(players, player);
 			}
 		}
 		if (KilledBy != string.Empty) {

@@ -1,41 +1,21 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 using Xunit;
 using Array = UnityScript.Lang.Array;
 
-// The rules of the engine stand-in and the runtime replacements that the jobs rest on.
+// The rules of the engine stand-in and the UnityScript Array replacement that the jobs rest on.
 public class EngineRulesTests
 {
 	static Engine Window(Action level) => new Engine(1, 1, () => new GameObject[0], new Dictionary<string, Action> { ["Test"] = level, ["Other"] = () => { } }, "Test");
 
 	[Fact]
-	public void RuntimeServicesConvertAsBooDoes()
-	{
-		Assert.Equal("Ann 7", RuntimeServices.op_Addition(RuntimeServices.op_Addition("Ann", " "), 7));
-		Assert.True(RuntimeServices.EqualityOperator(3, 3.0f));
-		Assert.False(RuntimeServices.EqualityOperator("up", null));
-		Assert.Equal("12", RuntimeServices.Coerce(12, typeof(string)));
-		Assert.Throws<InvalidCastException>(() => RuntimeServices.Coerce("x", typeof(MPPlayer)));
-		Assert.Equal(30, RuntimeServices.UnboxInt32(30L));
-	}
-
-	[Fact]
-	public void UnityScriptArraysGrowAndWriteBack()
+	public void UnityScriptArraysGrowWhenSetPastTheEnd()
 	{
 		var list = new Array();
 		list[2] = "P22";
 		Assert.Equal(new object[] { null, null, "P22" }, new ArrayList(list).ToArray());
-		list.Add(new MPPlayer());
-		IEnumerator players = UnityRuntimeServices.GetEnumerator(list);
-		players.MoveNext();
-		UnityRuntimeServices.Update(players, "Knife");
-		Assert.Equal("Knife", list[0]);
-		Assert.Equal("up", UnityRuntimeServices.GetProperty(new Soilder_1Movments(), "WeaponUp"));
-		Assert.Throws<MissingMemberException>(() => UnityRuntimeServices.GetProperty(new Soilder_1Movments(), "WeaponUP"));
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
-// Replacement of UnityScript's Array and runtime services, as the converted scripts call them.
+// Replacement of UnityScript's Array, as the scripts use it.
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityScript.Lang
 {
@@ -21,38 +20,6 @@ namespace UnityScript.Lang
 				while (Count <= index) List.Add(null);
 				List[index] = value;
 			}
-		}
-	}
-
-	public static class UnityRuntimeServices
-	{
-		public static object GetProperty(object target, string name)
-		{
-			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
-			PropertyInfo property = target.GetType().GetProperty(name, flags);
-			if (property != null) return property.GetValue(target);
-			FieldInfo field = target.GetType().GetField(name, flags);
-			if (field != null) return field.GetValue(target);
-			throw new MissingMemberException(target.GetType().Name, name);
-		}
-
-		public static IEnumerator GetEnumerator(object collection) =>
-			collection is IList list ? new ListEnumerator(list) : ((IEnumerable)collection).GetEnumerator();
-
-		// Writes the enumerator's current item back into its list.
-		public static void Update(IEnumerator enumerator, object newValue)
-		{
-			if (enumerator is ListEnumerator e) e.List[e.Index] = newValue;
-		}
-
-		class ListEnumerator : IEnumerator
-		{
-			public readonly IList List;
-			public int Index = -1;
-			public ListEnumerator(IList list) { List = list; }
-			public object Current => List[Index];
-			public bool MoveNext() => ++Index < List.Count;
-			public void Reset() => Index = -1;
 		}
 	}
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UnityScript.Lang;
 using System;
-using Boo.Lang.Runtime;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]

@@ -27,7 +27,7 @@ public partial class MultiplayerManager : MonoBehaviour
 	public Texture2D StartGameButton;
 	public virtual void Start()
 	{
-		PlayerName = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(PlayerPrefs.GetString("PlayerName"), " "), UnityEngine.Random.Range(1, 250));
+		PlayerName = PlayerPrefs.GetString("PlayerName") + " " + UnityEngine.Random.Range(1, 250);
 		CurrentMap = MapList[0];
 		((MenuManager)GameObject.Find("Main Camera").GetComponent(typeof(MenuManager))).MaxPlayersCount = CurrentMap.MaxPlayers - 1;
 		UnityEngine.Object.DontDestroyOnLoad(((Component)this).gameObject);
@@ -100,8 +100,8 @@ public partial class MultiplayerManager : MonoBehaviour
 		foreach (MPPlayer pl in PlayerList)
 		{
 		if (pl.PlayerName == PlayerName)
-				PlayerName = Boo.Lang.Runtime.RuntimeServices.op_Addition(PlayerName, UnityEngine.Random.Range(1,
-250));
+				PlayerName = PlayerName + UnityEngine.Random.Range(1,
+250);
 		}
 		MPPlayer pl1 = new MPPlayer();
 		pl1.PlayerName = PlayerName;
@@ -130,7 +130,7 @@ public partial class MultiplayerManager : MonoBehaviour
 		}
 		if (!(MainCheckPlayer == null))
 		{
-			UnityEngine.Object.Destroy(GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(MainCheckPlayer.PlayerName, "(Clone)")).gameObject);
+			UnityEngine.Object.Destroy(GameObject.Find(MainCheckPlayer.PlayerName + "(Clone)").gameObject);
 			PlayerList.Remove(MainCheckPlayer);
 		}
 	}
@@ -223,10 +223,10 @@ string.Empty);
 	{
 		int SpawnpointSelector = UnityEngine.Random.Range(1, Spawnpoints.Length + 1);
 		((Component)this).networkView.RPC
-("Client_SpawnPlayer", RPCMode.All, player, GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("spawnpoint",
-SpawnpointSelector)).transform.position+new Vector3(UnityEngine.Random.Range(-2, 3), 0, UnityEngine.Random.Range(-2, 3)),
-GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("spawnpoint",
-SpawnpointSelector)).transform.rotation);
+("Client_SpawnPlayer", RPCMode.All, player, GameObject.Find("spawnpoint" +
+SpawnpointSelector).transform.position+new Vector3(UnityEngine.Random.Range(-2, 3), 0, UnityEngine.Random.Range(-2, 3)),
+GameObject.Find("spawnpoint" +
+SpawnpointSelector).transform.rotation);
 	}
 	
 	[RPC]
