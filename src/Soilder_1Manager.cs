@@ -92,33 +92,33 @@ public class SwitchWeapons : MonoBehaviour {
 
 	public virtual void GUIChangeWeapons (int WeaponNumber) {
 		Soilder_1Movments movments = (Soilder_1Movments)PlayerControler.GetComponent(typeof(Soilder_1Movments));
-		GUIWeaponsItems.GUI_Item1.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item1_Up;
-		GUIWeaponsItems.GUI_Item2.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item2_Up;
-		GUIWeaponsItems.GUI_Item3.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item3_Up;
-		GUIWeaponsItems.GUI_Item4.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item4_Up;
+		GUIWeaponsItems.GUI_Item1.guiTexture.texture = GUIWeaponsTextures.GUI_Item1_Up;
+		GUIWeaponsItems.GUI_Item2.guiTexture.texture = GUIWeaponsTextures.GUI_Item2_Up;
+		GUIWeaponsItems.GUI_Item3.guiTexture.texture = GUIWeaponsTextures.GUI_Item3_Up;
+		GUIWeaponsItems.GUI_Item4.guiTexture.texture = GUIWeaponsTextures.GUI_Item4_Up;
 		if (GameObject.Find("GrenadeNum")) {
 			GameObject.Find("GrenadeNum").guiText.enabled = false;
 		}
 		if (WeaponNumber == 1) {
-			GUIWeaponsItems.GUI_Item1.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item1_Down;
-			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Weapon_1;
+			GUIWeaponsItems.GUI_Item1.guiTexture.texture = GUIWeaponsTextures.GUI_Item1_Down;
+			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = GUIWeaponsTextures.GUI_Weapon_1;
 			GameObject.Find("Bullets").guiText.enabled = false;
 		}
 		else if (WeaponNumber == 2) {
-			GUIWeaponsItems.GUI_Item2.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item2_Down;
-			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Weapon_2;
+			GUIWeaponsItems.GUI_Item2.guiTexture.texture = GUIWeaponsTextures.GUI_Item2_Down;
+			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = GUIWeaponsTextures.GUI_Weapon_2;
 			GameObject.Find("Bullets").guiText.text = movments.ListWeapponStore[2].ToString() + "/" + movments.ListWeapponBullets[2].ToString();
 			GameObject.Find("Bullets").guiText.enabled = true;
 		}
 		else if (WeaponNumber == 3) {
-			GUIWeaponsItems.GUI_Item3.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item3_Down;
-			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Weapon_3;
+			GUIWeaponsItems.GUI_Item3.guiTexture.texture = GUIWeaponsTextures.GUI_Item3_Down;
+			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = GUIWeaponsTextures.GUI_Weapon_3;
 			GameObject.Find("Bullets").guiText.text = movments.ListWeapponStore[3].ToString() + "/" + movments.ListWeapponBullets[3].ToString();
 			GameObject.Find("Bullets").guiText.enabled = true;
 		}
 		else if (WeaponNumber == 4) {
-			GUIWeaponsItems.GUI_Item4.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Item4_Down;
-			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = (Texture)GUIWeaponsTextures.GUI_Weapon_4;
+			GUIWeaponsItems.GUI_Item4.guiTexture.texture = GUIWeaponsTextures.GUI_Item4_Down;
+			GUIWeaponsItems.GUI_Weapon.guiTexture.texture = GUIWeaponsTextures.GUI_Weapon_4;
 			GameObject.Find("Bullets").guiText.enabled = false;
 			GameObject.Find("GrenadeNum").guiText.text = movments.GrenadeCount.ToString();
 			GameObject.Find("GrenadeNum").guiText.enabled = true;

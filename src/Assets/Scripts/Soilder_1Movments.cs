@@ -139,7 +139,7 @@ public class Soilder_1Movments : MonoBehaviour
 	{
 		if (this.ShowGUI)
 		{
-			GUILayout.BeginArea(new Rect(0, 0, Screen.width, Screen.height), string.Empty, (GUIStyle) "Box");
+			GUILayout.BeginArea(new Rect(0, 0, Screen.width, Screen.height), string.Empty, "Box");
 			this.ScrollLobby = GUILayout.BeginScrollView(this.ScrollLobby, GUILayout.Width(Screen.width));
 			int NamePos = (Screen.width - 50) / 2;
 			GUI.Label(new Rect(50, 0, 130, 60), "Players Names");
@@ -149,9 +149,9 @@ public class Soilder_1Movments : MonoBehaviour
 			foreach (MPPlayer player in GameObject.Find("Multiplayer Manager").GetComponent<MultiplayerManager>().PlayerList)
 			{
 				if (player.PlayerNetwork == Network.player)
-					GUI.color = (Color)Color.yellow;
+					GUI.color = Color.yellow;
 				else 
-					GUI.color = (Color)Color.white;
+					GUI.color = Color.white;
 				GUI.Box(new Rect(40, i + 10, Screen.width - 80, 30), string.Empty);
 				GUI.Label(new Rect(50, i + 15, 100, 50), player.PlayerName);
 				GUI.Label(new Rect(NamePos + 10, i + 15, 100, 50), (player.PlayerKills).ToString());
@@ -293,7 +293,7 @@ public class Soilder_1Movments : MonoBehaviour
 	{
 		yield return new WaitForSeconds(.3f);
 		Transform nGrenade = (Transform) Network.Instantiate(this.Grenade, this.transform.Find("MainCamera").transform.Find("ShootPointer").transform.position, Quaternion.identity, 0);
-		nGrenade.rigidbody.AddForce((Vector3) (this.transform.Find("MainCamera").transform.Find("ShootPointer").transform.forward * 600));
+		nGrenade.rigidbody.AddForce(this.transform.Find("MainCamera").transform.Find("ShootPointer").transform.forward * 600);
 		((GrenadeExplosion)  nGrenade.GetComponent(typeof(GrenadeExplosion))).ThrowingName = ((Soilder_1Manager)  this.transform.parent.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName;
 		WeaponsHandel.transform.Find(this.CharPlayerName).GetComponent<WeaponsSounds>().AudioPlay(this.Shoot);
 		this.GrenadeCount--;
@@ -332,7 +332,7 @@ public class Soilder_1Movments : MonoBehaviour
 			else 
 			{
 				if (hit.collider.name == "CharacterHead")
-					((Soilder_1Manager) ((ConnecterObjects) hit.collider.GetComponent(typeof(ConnecterObjects))).FullPlayer.GetComponent(typeof(Soilder_1Manager))).GetDamage("Bullet", System.Convert.ToInt32(this.Damage + this.HeadDamage), Direction, ((Soilder_1Manager) this.transform.parent.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName);
+					((Soilder_1Manager) ((ConnecterObjects) hit.collider.GetComponent(typeof(ConnecterObjects))).FullPlayer.GetComponent(typeof(Soilder_1Manager))).GetDamage("Bullet", this.Damage + this.HeadDamage, Direction, ((Soilder_1Manager) this.transform.parent.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName);
 				else 
 					((Soilder_1Manager) hit.collider.transform.parent.GetComponent(typeof(Soilder_1Manager))).GetDamage("Bullet", this.Damage, Direction, ((Soilder_1Manager) this.transform.parent.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName);
 				Transform Test = (Transform) UnityEngine.Object.Instantiate(this.SoilderBlood, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
@@ -372,7 +372,7 @@ public class Soilder_1Movments : MonoBehaviour
 		if (this.TimeThrowBack > 0)
 		{
 			CharacterController controller = (CharacterController) this.transform.GetComponent(typeof(CharacterController));
-			controller.Move((Vector3) (this.Direction * Time.deltaTime * this.SpeedFrontOrBack));
+			controller.Move(this.Direction * Time.deltaTime * this.SpeedFrontOrBack);
 			this.TimeThrowBack--;
 			if (!this.RePlaySound)
 			{
@@ -410,7 +410,7 @@ public class Soilder_1Movments : MonoBehaviour
 		{
 			MovingTime -= .2f;
 			CharacterController controller = (CharacterController) this.transform.GetComponent(typeof(CharacterController));
-			controller.Move((Vector3) (-this.transform.forward * Time.deltaTime * Speed));
+			controller.Move(-this.transform.forward * Time.deltaTime * Speed);
 		}
 	}
 	
@@ -479,7 +479,7 @@ public class Soilder_1Movments : MonoBehaviour
 					this.ImCrouchStanding = false;
 				}
 			moveDirection.y -= gravity * Time.deltaTime;
-			controller.Move((Vector3) (moveDirection * Time.deltaTime));
+			controller.Move(moveDirection * Time.deltaTime);
 			if (Input.GetAxis("Horizontal") != 0 || Input.GetAxis("Vertical") != 0)
 			{
 				if (this.Movement == this.Stand && controller.isGrounded)

@@ -30,7 +30,7 @@ public partial class MultiplayerManager : MonoBehaviour
 		PlayerName = PlayerPrefs.GetString("PlayerName") + " " + UnityEngine.Random.Range(1, 250);
 		CurrentMap = MapList[0];
 		((MenuManager)GameObject.Find("Main Camera").GetComponent(typeof(MenuManager))).MaxPlayersCount = CurrentMap.MaxPlayers - 1;
-		UnityEngine.Object.DontDestroyOnLoad(((Component)this).gameObject);
+		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 	}
 
 	public virtual void StartServer(string ServerName, string ServerPassword, int MaxPlayers)
@@ -49,49 +49,49 @@ public partial class MultiplayerManager : MonoBehaviour
 
 	public virtual void OnConnectedToServer()
 	{
-		((Component)this).networkView.RPC("Server_PlayerJoinRequest", RPCMode.Server, PlayerName, Network.player);
+		networkView.RPC("Server_PlayerJoinRequest", RPCMode.Server, PlayerName, Network.player);
 	}
 
 	public virtual void OnFailedToConnectToMasterServer(NetworkConnectionError info)
 	{
 		if (Application.loadedLevelName == "MainMenu")
 		{
-			((Behaviour)GameObject.Find("StatusWindow").guiTexture).enabled = true;
+			GameObject.Find("StatusWindow").guiTexture.enabled = true;
 			GameObject.Find("StatusText").guiText.text = "Failed to connect to server";
-			((Behaviour)GameObject.Find("StatusText").guiText).enabled = true;
+			GameObject.Find("StatusText").guiText.enabled = true;
 			Invoke("HideMessage", 1.5f);
 		}
 	}
 
 	public virtual void HideMessage()
 	{
-		((Behaviour)GameObject.Find("StatusWindow").guiTexture).enabled = false;
-		((Behaviour)GameObject.Find("StatusText").guiText).enabled = false;
+		GameObject.Find("StatusWindow").guiTexture.enabled = false;
+		GameObject.Find("StatusText").guiText.enabled = false;
 	}
 
 	public virtual void OnPlayerConnected(NetworkPlayer player)
 	{
 		foreach (MPPlayer pl in PlayerList){
-			((Component)this).networkView.RPC("Client_AddPlayerToList", player, pl.PlayerName, pl.PlayerNetwork);
+			networkView.RPC("Client_AddPlayerToList", player, pl.PlayerName, pl.PlayerNetwork);
 		}
-		((Component)this).networkView.RPC("Client_GetMultiplayerMatchSettings", player, CurrentMap.MapName, string.Empty, string.Empty);
+		networkView.RPC("Client_GetMultiplayerMatchSettings", player, CurrentMap.MapName, string.Empty, string.Empty);
 	}
 
 	public virtual void OnPlayerDisconnected(NetworkPlayer id)
 	{
-		((Component)this).networkView.RPC("Client_RemovePlayer", RPCMode.All, id);
+		networkView.RPC("Client_RemovePlayer", RPCMode.All, id);
 		Network.RemoveRPCs(id);
 	}
 
 	public virtual void OnDisconnectedFromServer()
 	{
-		((System.Collections.CollectionBase)PlayerList).Clear();
+		PlayerList.Clear();
 	}
 	
 	[RPC]
 	public virtual void Server_PlayerJoinRequest(string PlayerName, NetworkPlayer view)
 	{
-		((Component)this).networkView.RPC("Client_AddPlayerToList", RPCMode.All, PlayerName, view);
+		networkView.RPC("Client_AddPlayerToList", RPCMode.All, PlayerName, view);
 	}
 	
 	[RPC]
@@ -107,12 +107,12 @@ public partial class MultiplayerManager : MonoBehaviour
 		pl1.PlayerName = PlayerName;
 		pl1.PlayerNetwork = view;
 		PlayerList.Add(pl1);
-		((UnityEngine.Object)PlayerManagerPrefab).name = PlayerName;
+		PlayerManagerPrefab.name = PlayerName;
 		if (Network.player == view)
 		{
 			MyPlayer = pl1;
 			GameObject pl2 = Network.Instantiate(PlayerManagerPrefab, Vector3.zero, Quaternion.identity, 5) as GameObject;
-			((UnityEngine.Object)pl2).name = PlayerName;
+			pl2.name = PlayerName;
 			MyPlayerObject = pl2;
 		}
 	}
@@ -179,7 +179,7 @@ public partial class MultiplayerManager : MonoBehaviour
 		{
 			MatchLoaded = true;
 			Spawnpoints = GameObject.FindGameObjectsWithTag("spawnpoint");
-			((Component)this).networkView.RPC("Client_ServerLoaded", RPCMode.AllBuffered, IfMatchStarted);
+			networkView.RPC("Client_ServerLoaded", RPCMode.AllBuffered, IfMatchStarted);
 		}
 	}
 	
@@ -189,7 +189,7 @@ public partial class MultiplayerManager : MonoBehaviour
 		MatchLoaded = true;
 		IfMatchStarted = started;
 		if (!Network.isServer)
-			((Component)this).networkView.RPC("SendAMessage", RPCMode.Others, "GiveMeTheScores");
+			networkView.RPC("SendAMessage", RPCMode.Others, "GiveMeTheScores");
 	}
 	
 	[RPC]
@@ -215,14 +215,14 @@ string.Empty);
 	public virtual void SpwanMenu()
 	{
 		if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 50, 200, 100), StartGameButton))
-			((Component)this).networkView.RPC("Server_SpawnPlayer", RPCMode.Server, Network.player);
+			networkView.RPC("Server_SpawnPlayer", RPCMode.Server, Network.player);
 	}
 	
 	[RPC]
 	public virtual void Server_SpawnPlayer(NetworkPlayer player)
 	{
 		int SpawnpointSelector = UnityEngine.Random.Range(1, Spawnpoints.Length + 1);
-		((Component)this).networkView.RPC
+		networkView.RPC
 ("Client_SpawnPlayer", RPCMode.All, player, GameObject.Find("spawnpoint" +
 SpawnpointSelector).transform.position+new Vector3(UnityEngine.Random.Range(-2, 3), 0, UnityEngine.Random.Range(-2, 3)),
 GameObject.Find("spawnpoint" +
@@ -264,31 +264,27 @@ CurrentHealth, Vector3 Direction)
 	{
 		float SpeedFrontOrBack = 10f;
 		float TimeThrowBack = 0.5f;
+		Soilder_1Movments movments = (Soilder_1Movments)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform.GetComponent(typeof(Soilder_1Movments));
 		if (DamageName == "Bullet" || DamageName == "Knife")
 		{
-			if (((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement != (
-((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Reload ) &&  (
-((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement != (
-((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).WeaponUp) &&  (
-((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement != (
-((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).WeaponDown) ) ) )
-				((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement = ((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hited;
-		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hitting = true;
-		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).TimeThrowBack = 2;
-		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).SpeedFrontOrBack = 2;
-		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Direction = Direction;
+			if (movments.Movement != movments.Reload && movments.Movement != movments.WeaponUp && movments.Movement != movments.WeaponDown)
+				movments.Movement = movments.Hited;
+			movments.Hitting = true;
+			movments.TimeThrowBack = 2;
+			movments.SpeedFrontOrBack = 2;
+			movments.Direction = Direction;
 		}
 		else if (DamageName == "Grenade")
 
 		{
-		((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Movement = ((Soilder_1Movments)((Component)((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hited;
-			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Hitting = true;
-			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).TimeThrowBack = (int)(TimeThrowBack / Time.deltaTime);
-			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).SpeedFrontOrBack = (int)SpeedFrontOrBack;
-			((Soilder_1Movments)((Component)((Soilder_1Manager) MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).ControllerTransform).GetComponent(typeof(Soilder_1Movments))).Direction = Direction;
+			movments.Movement = movments.Hited;
+			movments.Hitting = true;
+			movments.TimeThrowBack = (int)(TimeThrowBack / Time.deltaTime);
+			movments.SpeedFrontOrBack = (int)SpeedFrontOrBack;
+			movments.Direction = Direction;
 		}
-		((Behaviour)GameObject.Find("Blood_Screen").guiTexture).enabled = true;
+		GameObject.Find("Blood_Screen").guiTexture.enabled = true;
 		yield return new WaitForSeconds(0.2f);
-		((Behaviour)GameObject.Find("Blood_Screen").guiTexture).enabled = false;
+		GameObject.Find("Blood_Screen").guiTexture.enabled = false;
 	}
 }

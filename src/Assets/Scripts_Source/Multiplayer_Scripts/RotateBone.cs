@@ -12,11 +12,11 @@ public class RotateBone : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		if (!((Component)this).networkView.isMine)
+		if (!networkView.isMine)
 		{
 			changeBoneOrientation(this.rotationX, this.rotationY,this.rotationZ);
 		}
-		else if (((Component)this.camera1st).gameObject.activeSelf)
+		else if (this.camera1st.gameObject.activeSelf)
 		{
 			float pitch = -this.camera1st.localRotation.eulerAngles.z;
 
@@ -25,8 +25,8 @@ public class RotateBone : MonoBehaviour
 			float roll = -this.camera1st.localRotation.eulerAngles.y;
 
 			this.changeBoneOrientation(pitch, yaw, roll);
-			if (((Component)this).networkView.isMine)
-				((Component)this).networkView.RPC("changeBoneOrientation", RPCMode.Others, pitch, yaw, roll);
+			if (networkView.isMine)
+				networkView.RPC("changeBoneOrientation", RPCMode.Others, pitch, yaw, roll);
 		}
 		return;
 	}
