@@ -17,8 +17,7 @@ public class SwitchWeapons : MonoBehaviour {
 			if (Input.GetKeyDown("1") || Input.GetKeyDown("2") || Input.GetKeyDown("3") || Input.GetKeyDown("4") || Input.GetKeyDown(KeyCode.Q) || Input.GetKeyDown(KeyCode.E)) {
 				int weaponNumber = 0;
 				if (Input.GetKeyDown(KeyCode.Q)) {
-					weaponNumber = Selected_Weapon;
-					weaponNumber = weaponNumber - 1;
+					weaponNumber = Selected_Weapon - 1;
 					if (weaponNumber <= 0 && movments.GrenadeCount > 0) {
 						weaponNumber = 4;
 					}
@@ -27,8 +26,7 @@ public class SwitchWeapons : MonoBehaviour {
 					}
 				}
 				else if (Input.GetKeyDown(KeyCode.E)) {
-					weaponNumber = Selected_Weapon;
-					weaponNumber = weaponNumber + 1;
+					weaponNumber = Selected_Weapon + 1;
 					if (weaponNumber == 4 && movments.GrenadeCount <= 0) {
 						weaponNumber = 1;
 					}

@@ -18,28 +18,24 @@ public class MenuManager : MonoBehaviour {
   public Vector2 ScrollGames = new Vector2();
 
     public virtual void Start () {
-        int WidthDisplay = Screen.width;
         // Center background image for all resolution
         Rect Inset = GameObject.Find("Background").guiTexture.pixelInset;
-        Inset.width = WidthDisplay;
-        GameObject.Find("Background").guiTexture.pixelInset = Inset;
-
-        int HeightDisplay = Screen.height;
-        // Center background image for all resolution
-        Inset = GameObject.Find("Background").guiTexture.pixelInset;
-        Inset.height = HeightDisplay;
+        Inset.width = Screen.width;
         GameObject.Find("Background").guiTexture.pixelInset = Inset;
 
         // Center background image for all resolution
-        int CenterWidth = Screen.width / 2 * (-1);
         Inset = GameObject.Find("Background").guiTexture.pixelInset;
-        Inset.x = CenterWidth;
+        Inset.height = Screen.height;
         GameObject.Find("Background").guiTexture.pixelInset = Inset;
 
         // Center background image for all resolution
-        int CenterHeight = Screen.height / 2 * (-1);
         Inset = GameObject.Find("Background").guiTexture.pixelInset;
-        Inset.y = CenterHeight;
+        Inset.x = Screen.width / 2 * (-1);
+        GameObject.Find("Background").guiTexture.pixelInset = Inset;
+
+        // Center background image for all resolution
+        Inset = GameObject.Find("Background").guiTexture.pixelInset;
+        Inset.y = Screen.height / 2 * (-1);
         GameObject.Find("Background").guiTexture.pixelInset = Inset;
 
         GameObject.Find("StatusWindow").guiTexture.enabled = false;

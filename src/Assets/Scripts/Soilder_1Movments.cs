@@ -116,21 +116,17 @@ public class Soilder_1Movments : MonoBehaviour
 		this.GrenadeCountOrginal = this.GrenadeCount;
 		if (Application.loadedLevelName != "MainMenu")
 		{
-			int Width = Screen.width;
 			Rect WidthInset = GameObject.Find("Blood_Screen").guiTexture.pixelInset;
-			WidthInset.width = Width;
+			WidthInset.width = Screen.width;
 			GameObject.Find("Blood_Screen").guiTexture.pixelInset = WidthInset;
-			int Height = Screen.height;
 			Rect HeightInset = GameObject.Find("Blood_Screen").guiTexture.pixelInset;
-			HeightInset.height = Height;
+			HeightInset.height = Screen.height;
 			GameObject.Find("Blood_Screen").guiTexture.pixelInset = HeightInset;
-			int Width1 = Screen.width / 2 * -1;
 			Rect XInset = GameObject.Find("Blood_Screen").guiTexture.pixelInset;
-			XInset.x = Width1;
+			XInset.x = Screen.width / 2 * -1;
 			GameObject.Find("Blood_Screen").guiTexture.pixelInset = XInset;
-			int Height1 = Screen.height / 2 * -1;
 			Rect YInset = GameObject.Find("Blood_Screen").guiTexture.pixelInset;
-			YInset.y = Height1;
+			YInset.y = Screen.height / 2 * -1;
 			GameObject.Find("Blood_Screen").guiTexture.pixelInset = YInset;
 		}
 	}
@@ -206,19 +202,16 @@ public class Soilder_1Movments : MonoBehaviour
 				this.sensitivityX = 2;
 				this.transform.Find("MainCamera").GetComponent<MouseLook>().sensitivityY = 2;
 				WeaponsHandel.transform.Find(this.CharPlayerName).GetComponent<WeaponsSounds>().AudioPlay("zoom");
-				int Width = Screen.width;
 				Rect ScopeWidthInset = this.transform.parent.transform.Find("SniperScope").guiTexture.pixelInset;
-				ScopeWidthInset.width = Width;
+				ScopeWidthInset.width = Screen.width;
 				this.transform.parent.transform.Find("SniperScope").guiTexture.pixelInset = ScopeWidthInset;
-				int Height = Screen.height;
 				Rect ScopeHeightInset = this.transform.parent.transform.Find("SniperScope").guiTexture.pixelInset;
-				ScopeHeightInset.height = Height;
+				ScopeHeightInset.height = Screen.height;
 				this.transform.parent.transform.Find("SniperScope").guiTexture.pixelInset = ScopeHeightInset;
 				this.transform.parent.transform.Find("SniperScope").guiTexture.enabled = true;
 				GameObject.Find("Cursor").guiTexture.enabled = false;
-				int WeaponY = 0;
 				Vector3 WeaponPosition = WeaponsHandel.transform.Find(this.CharPlayerName).localPosition;
-				WeaponPosition.y = WeaponY;
+				WeaponPosition.y = 0;
 				WeaponsHandel.transform.Find(this.CharPlayerName).localPosition = WeaponPosition;
 				this.transform.Find("MainCamera").camera.fieldOfView = 30;
 			}
@@ -228,9 +221,8 @@ public class Soilder_1Movments : MonoBehaviour
 				this.transform.Find("MainCamera").GetComponent<MouseLook>().sensitivityY = 15;
 				this.transform.parent.transform.Find("SniperScope").guiTexture.enabled = false;
 				GameObject.Find("Cursor").guiTexture.enabled = true;
-				float WeaponY = -1.9f;
 				Vector3 WeaponPosition = WeaponsHandel.transform.Find(this.CharPlayerName).localPosition;
-				WeaponPosition.y = WeaponY;
+				WeaponPosition.y = -1.9f;
 				WeaponsHandel.transform.Find(this.CharPlayerName).localPosition = WeaponPosition;
 				this.transform.Find("MainCamera").camera.fieldOfView = 60;
 			}
@@ -312,7 +304,7 @@ public class Soilder_1Movments : MonoBehaviour
 		if (Physics.Raycast(GameObject.Find("ShootPointer").transform.position, Direction, out hit, .3f) && hit.collider.tag == "Player")
 		{
 			((Soilder_1Manager) hit.collider.transform.parent.GetComponent(typeof(Soilder_1Manager))).GetDamage("Knife", this.Damage, Direction, ((Soilder_1Manager) this.transform.parent.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName);
-			Transform Test = (Transform) UnityEngine.Object.Instantiate(this.SoilderBlood, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
+			UnityEngine.Object.Instantiate(this.SoilderBlood, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
 		}
 	}
 	
@@ -326,8 +318,8 @@ public class Soilder_1Movments : MonoBehaviour
 		if (Physics.Raycast(GameObject.Find("ShootPointer").transform.position, Direction, out hit, 100))
 			if (hit.collider.tag != "Player")
 			{
-				Transform Smoke = (Transform) Network.Instantiate(this.Smoke, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), 0);
-				Transform BulletSight = (Transform) Network.Instantiate(this.BulletSight, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), 0);
+				Network.Instantiate(this.Smoke, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), 0);
+				Network.Instantiate(this.BulletSight, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), 0);
 			}
 			else 
 			{
@@ -335,7 +327,7 @@ public class Soilder_1Movments : MonoBehaviour
 					((Soilder_1Manager) ((ConnecterObjects) hit.collider.GetComponent(typeof(ConnecterObjects))).FullPlayer.GetComponent(typeof(Soilder_1Manager))).GetDamage("Bullet", this.Damage + this.HeadDamage, Direction, ((Soilder_1Manager) this.transform.parent.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName);
 				else 
 					((Soilder_1Manager) hit.collider.transform.parent.GetComponent(typeof(Soilder_1Manager))).GetDamage("Bullet", this.Damage, Direction, ((Soilder_1Manager) this.transform.parent.GetComponent(typeof(Soilder_1Manager))).thisplayer.PlayerName);
-				Transform Test = (Transform) UnityEngine.Object.Instantiate(this.SoilderBlood, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
+				UnityEngine.Object.Instantiate(this.SoilderBlood, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
 			}
 	}
 	
@@ -347,9 +339,8 @@ public class Soilder_1Movments : MonoBehaviour
 			{
 				this.transform.parent.Find("SniperScope").guiTexture.enabled = false;
 				this.transform.parent.Find("Cursor").guiTexture.enabled = true;
-				float WeaponY = -1.9f;
 				Vector3 WeaponPosition = WeaponsHandel.transform.Find(this.CharPlayerName).localPosition;
-				WeaponPosition.y = WeaponY;
+				WeaponPosition.y = -1.9f;
 				WeaponsHandel.transform.Find(this.CharPlayerName).localPosition = WeaponPosition;
 				this.transform.Find("MainCamera").camera.fieldOfView = 60;
 				this.sensitivityX = 10;
@@ -435,9 +426,8 @@ public class Soilder_1Movments : MonoBehaviour
 					moveDirection.y = jumpSpeed;
 					if (this.ImCrouchStanding)
 					{
-						float StandY = this.PlayerY;
 						Vector3 StandPosition = this.transform.localPosition;
-						StandPosition.y = StandY;
+						StandPosition.y = this.PlayerY;
 						this.transform.localPosition = StandPosition;
 						controller.height = this.HeightOFController;
 						controller.slopeLimit = 80;
@@ -461,16 +451,14 @@ public class Soilder_1Movments : MonoBehaviour
 				if (!(controller.height >= this.HeightOFController))
 				{
 					controller.height = controller.height + 0.1f;
-					float RiseY = this.transform.localPosition.y + 0.08f;
 					Vector3 RisePosition = this.transform.localPosition;
-					RisePosition.y = RiseY;
+					RisePosition.y = RisePosition.y + 0.08f;
 					this.transform.localPosition = RisePosition;
 				}
 				else 
 				{
-					float StandY = this.PlayerY;
 					Vector3 StandPosition = this.transform.localPosition;
-					StandPosition.y = StandY;
+					StandPosition.y = this.PlayerY;
 					this.transform.localPosition = StandPosition;
 					controller.height = this.HeightOFController;
 					controller.slopeLimit = 80;

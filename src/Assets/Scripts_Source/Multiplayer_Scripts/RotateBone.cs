@@ -28,7 +28,6 @@ public class RotateBone : MonoBehaviour
 			if (networkView.isMine)
 				networkView.RPC("changeBoneOrientation", RPCMode.Others, pitch, yaw, roll);
 		}
-		return;
 	}
 
 	[RPC]
@@ -41,13 +40,8 @@ public class RotateBone : MonoBehaviour
 		Vector3 rotationVector = new Vector3(rotationX, rotationZ, rotationY);
 
 		Quaternion localRotation = this.playerBoneToMove.localRotation;
-		Vector3 vector;
-		vector = rotationVector;
-		localRotation.eulerAngles = vector;
-
-		Quaternion quaternion;
-		quaternion = localRotation;
-		this.playerBoneToMove.localRotation = quaternion;
+		localRotation.eulerAngles = rotationVector;
+		this.playerBoneToMove.localRotation = localRotation;
 	}
 
 }
