@@ -89,13 +89,13 @@ public partial class MultiplayerManager : MonoBehaviour
 	}
 	
 	[RPC]
-	public virtual void Server_PlayerJoinRequest(string PlayerName, NetworkPlayer view)
+	public virtual void Server_PlayerJoinRequest(string PlayerName, NetworkPlayer player)
 	{
-		networkView.RPC("Client_AddPlayerToList", RPCMode.All, PlayerName, view);
+		networkView.RPC("Client_AddPlayerToList", RPCMode.All, PlayerName, player);
 	}
 	
 	[RPC]
-	public virtual void Client_AddPlayerToList(string PlayerName, NetworkPlayer view)
+	public virtual void Client_AddPlayerToList(string PlayerName, NetworkPlayer player)
 	{
 		foreach (MPPlayer pl in PlayerList)
 		{
@@ -103,27 +103,27 @@ public partial class MultiplayerManager : MonoBehaviour
 				PlayerName = PlayerName + UnityEngine.Random.Range(1,
 250);
 		}
-		MPPlayer pl1 = new MPPlayer();
-		pl1.PlayerName = PlayerName;
-		pl1.PlayerNetwork = view;
-		PlayerList.Add(pl1);
+		MPPlayer newPlayer = new MPPlayer();
+		newPlayer.PlayerName = PlayerName;
+		newPlayer.PlayerNetwork = player;
+		PlayerList.Add(newPlayer);
 		PlayerManagerPrefab.name = PlayerName;
-		if (Network.player == view)
+		if (Network.player == player)
 		{
-			MyPlayer = pl1;
-			GameObject pl2 = Network.Instantiate(PlayerManagerPrefab, Vector3.zero, Quaternion.identity, 5) as GameObject;
-			pl2.name = PlayerName;
-			MyPlayerObject = pl2;
+			MyPlayer = newPlayer;
+			GameObject playerObject = Network.Instantiate(PlayerManagerPrefab, Vector3.zero, Quaternion.identity, 5) as GameObject;
+			playerObject.name = PlayerName;
+			MyPlayerObject = playerObject;
 		}
 	}
 
 	[RPC]
-	public virtual void Client_RemovePlayer(NetworkPlayer view)
+	public virtual void Client_RemovePlayer(NetworkPlayer player)
 	{
 		MPPlayer MainCheckPlayer = null;
 		foreach (MPPlayer CheckPlayer in PlayerList)
 		{
-			if (CheckPlayer.PlayerNetwork == view)
+			if (CheckPlayer.PlayerNetwork == player)
 			{
 				MainCheckPlayer = CheckPlayer;
 			}
@@ -162,8 +162,8 @@ public partial class MultiplayerManager : MonoBehaviour
 
 	public static MPPlayer GetMPPlayer(NetworkPlayer player)
 	{
-		MultiplayerManager GetMultiplayerManager = (MultiplayerManager)GameObject.Find("Multiplayer Manager").GetComponent(typeof(MultiplayerManager));
-		foreach (MPPlayer MP in GetMultiplayerManager.PlayerList)
+		MultiplayerManager multiplayerManager = (MultiplayerManager)GameObject.Find("Multiplayer Manager").GetComponent(typeof(MultiplayerManager));
+		foreach (MPPlayer MP in multiplayerManager.PlayerList)
 		{
 			if (MP.PlayerNetwork == player)
 			{
@@ -209,10 +209,10 @@ string.Empty);
 	public virtual void OnGUI()
 	{
 		if (!MyPlayer.PlayerIsAlive && MatchLoaded && !StartGame && Application.loadedLevelName != "MainMenu")
-			SpwanMenu();
+			SpawnMenu();
 	}
 
-	public virtual void SpwanMenu()
+	public virtual void SpawnMenu()
 	{
 		if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 50, 200, 100), StartGameButton))
 			networkView.RPC("Server_SpawnPlayer", RPCMode.Server, Network.player);
@@ -250,12 +250,12 @@ SpawnpointSelector).transform.rotation);
 	public virtual void Client_UpdatePlayerHealthAndAlive(string DamageName, NetworkPlayer targetplayer, bool IsAlive, int
 CurrentHealth, Vector3 Direction)
 	{
-		MPPlayer GetHealthAndAlivePlayer = GetMPPlayer(targetplayer);
-		GetHealthAndAlivePlayer.PlayerIsAlive = IsAlive;
-		GetHealthAndAlivePlayer.PlayerHealth = CurrentHealth;
-		if (MyPlayer.PlayerName == GetHealthAndAlivePlayer.PlayerName)
+		MPPlayer target = GetMPPlayer(targetplayer);
+		target.PlayerIsAlive = IsAlive;
+		target.PlayerHealth = CurrentHealth;
+		if (MyPlayer.PlayerName == target.PlayerName)
 		{
-			GameObject.Find("Player_Health").guiText.text = GetHealthAndAlivePlayer.PlayerHealth.ToString();
+			GameObject.Find("Player_Health").guiText.text = target.PlayerHealth.ToString();
 			StartCoroutine_Auto(GetDamage(DamageName, Direction));
 		}
 	}
