@@ -6,6 +6,4 @@ public class CharacterObjects : MonoBehaviour {
   public Transform RightLeg;
   public Transform LeftLeg;
   public Transform Head;
-    public virtual void Main () {
-    }
 }

@@ -5,6 +5,4 @@ public class ConnecterObjects : MonoBehaviour {
    public Transform FullPlayer;
    public Transform ControllerPlayer;
    public Transform Character;
-    public virtual void Main () {
-    }
 }

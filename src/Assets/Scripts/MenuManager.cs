@@ -347,6 +347,4 @@ public class MenuManager : MonoBehaviour {
     public virtual void OnDisconnectedFromServer (NetworkDisconnection info ) {
         NavigateTo("Main");
     }
-    public virtual void Main () {
-    }
 }

@@ -1,9 +1,8 @@
 using System;
 using UnityEngine;
-using System.Runtime;
 
 [Serializable]
-public partial class MultiplayerManager : MonoBehaviour
+public class MultiplayerManager : MonoBehaviour
 {
 	private string RegisterHostName = "Survival_WarV_1.2";
 	private string MatchName = string.Empty;
