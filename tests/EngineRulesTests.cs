@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Array = UnityScript.Lang.Array;
 
-// The rules of the engine stand-in and the UnityScript Array replacement that the jobs rest on.
+// The rules of the engine stand-in and the UnityScript Array replacement that the game rests on.
 public class EngineRulesTests
 {
 	static Engine Window(Action level) => new Engine(1, 1, () => new GameObject[0], new Dictionary<string, Action> { ["Test"] = level, ["Other"] = () => { } }, "Test");
