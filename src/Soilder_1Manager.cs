@@ -222,7 +222,7 @@ public class GrenadeExplosion : MonoBehaviour {
 			if (hit.rigidbody) {
 				hit.rigidbody.AddExplosionForce(explosionPower, explosionPosition, explosionRadius, 3.0f);
 				float distance = Vector3.Distance(transform.position, hit.transform.position);
-				explosionDamage = 100 - 100 * distance / explosionRadius;
+				explosionDamage = Mathf.Clamp(100 - 100 * distance / explosionRadius, 0, 100);
 				if (hit.collider.name != transform.name) {
 					((Soilder_1Manager)hit.collider.transform.parent.GetComponent(typeof(Soilder_1Manager))).GetDamage("Grenade", (int)explosionDamage, (hit.transform.position - transform.position).normalized, ThrowingName);
 				}
@@ -383,6 +383,7 @@ public class Soilder_1Manager : MonoBehaviour {
 		}
 		else if (IsitRunning && IsitCrouchStanding == false) {
 			OutsideView.transform.animation.Play("run");
+			((CapsuleCollider)OutsideView.GetComponent(typeof(CapsuleCollider))).height = 1.78f;
 		}
 		else if (IsitCrouchStanding == false && ((CapsuleCollider)OutsideView.GetComponent(typeof(CapsuleCollider))).height != 1.78f) {
 			((CapsuleCollider)OutsideView.GetComponent(typeof(CapsuleCollider))).height = 1.78f;

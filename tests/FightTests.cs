@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -77,10 +78,13 @@ public class FightTests : Play
 		Run("1: type Ann", "1: click Create Game", "1: click Create The Game");
 		Run("2: type P2", "2: click Search For Game", "2: click Connect", "wait 0.1", "1: click Start Game", "wait 0.1");
 		Run("1: click StartGameButton", "2: click StartGameButton", "wait 0.5", "2: hold W", "wait 6");
-		Run("3: type P3", "3: click Search For Game", "3: click Connect", "wait 0.5", "3: click StartGameButton", "wait 0.5");
+		Run("3: type P2", "3: click Search For Game", "3: click Connect", "wait 0.5", "3: click StartGameButton", "wait 0.5");
 		string board = Run("3: hold Tab", "3: show");
 		Assert.Contains("window 3: Desert", board);
 		Assert.Contains("Label: P2\nLabel: 0\nLabel: 1", board);
+		// A joiner with a taken name gets the same new name on every machine.
+		string joiner = Regex.Match(board, @"Label: (P2\d+) \(yellow\)").Groups[1].Value;
+		Assert.Contains("Label: " + joiner + "\n", Run("1: hold Tab", "1: show"));
 	}
 
 	[Fact]
@@ -112,16 +116,27 @@ public class FightTests : Play
 	}
 
 	[Fact]
+	public void AGrenadeJustReachingASoldierDoesNoHarmNorHeals()
+	{
+		Match(2);
+		float[] at = Position(1, "P2(Clone)/OutsideView");
+		Host.Windows[0].Run(() => UnityEngine.Object.Instantiate(Host.Windows[0].Prefabs[1], new Vector3(at[0] + 5.3f, at[1], at[2]), Quaternion.identity));
+		Assert.Contains("text Player_Health: 100\n", Run("wait 3.5", "2: show"));
+	}
+
+	[Fact]
 	public void TheOthersSeeTheSoldierMoveAnimateSoundAndLookAround()
 	{
 		Match(2);
-		Run("1: press 2", "wait 1", "1: mouse 9 0", "1: mouse 0 2", "1: hold W", "wait 0.5", "1: press Mouse0", "wait 0.04");
+		// Up from a crouch into a run: the others' hitbox stands up again.
+		Run("1: press 2", "wait 1", "1: mouse 9 0", "1: mouse 0 2", "1: hold LeftControl", "wait 0.3", "1: hold W", "1: release LeftControl", "wait 0.5", "1: press Mouse0", "wait 0.04");
 		Assert.Contains("sound OutsideView: P22_shoot", Show(2));
 		GameObject outside = Host.Windows[1].Objects.First(g => g.name == "OutsideView" && g.activeInHierarchy);
 		Assert.Equal(Position(1, "Ann/Controller"), Position(2, "Player(Clone)/OutsideView"));
 		Assert.Equal(90, outside.transform.rotation.eulerAngles.y, 1);
 		Assert.True(outside.animation.IsPlaying("run") && outside.animation.IsPlaying("P22_shoot"));
 		Assert.Equal(1, outside.animation["run"].layer);
+		Assert.Equal(1.78f, outside.GetComponent<CapsuleCollider>().height);
 		Assert.True(outside.transform.Find("Weapons/P22").gameObject.activeSelf);
 		Assert.False(outside.transform.Find("Weapons/Knife").gameObject.activeSelf);
 		Assert.NotEqual(0, outside.transform.Find("Head").localRotation.eulerAngles.z, 1);

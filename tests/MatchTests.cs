@@ -22,6 +22,7 @@ public class MatchTests : Play
 		Assert.Contains("Button: StartGameButton", Show(2));
 		Assert.EndsWith("active", Show(2, "Player(Clone)/OutsideView"));
 		Assert.Equal(at, Position(2, "Player(Clone)/OutsideView"));
+		Assert.EndsWith("inactive", Show(1, "P2(Clone)/OutsideView"));
 		NoErrors();
 	}
 

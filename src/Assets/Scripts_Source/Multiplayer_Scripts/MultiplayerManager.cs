@@ -99,8 +99,7 @@ public class MultiplayerManager : MonoBehaviour
 		foreach (MPPlayer pl in PlayerList)
 		{
 		if (pl.PlayerName == PlayerName)
-				PlayerName = PlayerName + UnityEngine.Random.Range(1,
-250);
+				PlayerName = PlayerName + player;
 		}
 		MPPlayer newPlayer = new MPPlayer();
 		newPlayer.PlayerName = PlayerName;
@@ -241,7 +240,7 @@ SpawnpointSelector).transform.rotation);
 			((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).networkView.RPC
 ("Client_PlayerAlive", RPCMode.All);
 		}
-		else
+		else if (MyPlayer.PlayerIsAlive)
 			((Soilder_1Manager)MyPlayerObject.GetComponent(typeof(Soilder_1Manager))).networkView.RPC
 ("Client_PlayerAlive", RPCMode.Others);
 	}
